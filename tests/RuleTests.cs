@@ -67,8 +67,8 @@ public class RuleTests : Fresh
     {
         Game.isWhiteComputer = false;
         Start("game", "level", 3);
-        Place(3, 7, 3, 9, 4, 7, 4, 9, 5, 7, 5, 9, 6, 7, 6, 9);
-        GobangEngin.Instance.TurnToComputer(6, 9);
+        Place(3, 7, 3, 5, 4, 7, 4, 5, 5, 7, 5, 5, 6, 7, 6, 5);
+        GobangEngin.Instance.TurnToComputer(6, 5);
         Assert.True(Game.finished);
         Assert.Equal(1, Game.ucpcSquares[7 + 7 * 15]);
 
