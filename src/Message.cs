@@ -137,7 +137,9 @@ public class Message : MonoBehaviour
         //设置消息框的位置
         r.anchoredPosition = position;
 
-        // Only boxes without a button hide on their own; a box with a button waits for a click.
+        // A new box replaces the shown one, so that box's pending hide is dropped. Only boxes
+        // without a button hide on their own; a box with a button waits for a click.
+        CancelInvoke("Sleep");
         if (buttonName == string.Empty)
         {//消息没有按钮,只需一段时间后关闭消息框
             Invoke("Sleep", time);

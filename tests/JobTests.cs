@@ -328,6 +328,9 @@ public class JobTests : Fresh
         Assert.Contains("Message: 提示", Player.Show());
         Do("wait 2");
         Assert.DoesNotContain("提示", Player.Show());
+        Base.PromptMessage("提示");
+        Do("click About", "wait 4");
+        Assert.Contains("Message: 示例游戏 © games.example", Player.Show());
     }
 
     [Fact]
