@@ -58,10 +58,12 @@ public class UI : MonoBehaviour {
         // 最后将这些纹理数据，成一个png图片文件
         byte[] bytes = screenShot.EncodeToPNG();
         System.IO.File.WriteAllBytes(filename, bytes);
+        Destroy(screenShot);
     }
     public IEnumerator WaitForShare() {
-        // Waits so the frame is rendered before its pixels are read.
+        // Waits, then reads the pixels once the frame is rendered.
         yield return new WaitForSeconds(0.1f);
+        yield return new WaitForEndOfFrame();
 
         // The timestamp to the second names the file, so two shares in the same second write to
         // the same path.
