@@ -666,8 +666,12 @@ public class Game : MonoBehaviour
             Debug.Log("悔棋");
             moves--;
             UndoMovePiece(rbsList[moves].mvs);
-            // Undo takes back one stone only; against the computer it becomes the computer's side
-            // to move, but nothing starts its turn here.
+            // Taking back a stone reopens a finished game, so the winning line is hidden.
+            finished = false;
+            Line.SetPosition(0, new Vector3(0, 0, 10));
+            Line.SetPosition(1, new Vector3(0, 0, 10));
+            // Undo takes back one stone only; UI.WaitForUndo starts the computer's turn if it is
+            // the side to move once both undos are done.
             sdPlayer = OPP_SIDE(sdPlayer);
         }
         else

@@ -180,7 +180,11 @@ public class UI : MonoBehaviour {
         // Undoes twice, half a second apart, taking back both the computer's move and the
         // player's.
         if (i < 1) StartCoroutine(WaitForUndo(i + 1));
-        else UndoLock = false;
+        else {
+            UndoLock = false;
+            // The computer may be left to move, as when only its opening stone was taken back.
+            Game.instance.SwitchGo();
+        }
     }
     public void Prompt() {
         if (!Game.computerThinking) {

@@ -259,6 +259,14 @@ public class JobTests : Fresh
         Assert.Equal(3, Stones());
         Do("wait 1");
         Assert.Equal(2, Stones());
+        Game.isBlackComputer = true;
+        Game.isWhiteComputer = false;
+        Start("game", "level", 5);
+        Do("click Undo", "wait 1", "tap 3 3");
+        Assert.Equal('X', At(7, 7));
+        Assert.Equal('O', At(3, 3));
+        Game.isBlackComputer = false;
+        Game.isWhiteComputer = true;
         Start("game", "level", 2);
         Do("tap 7 7", "click Undo", "wait 1");
         Assert.Equal(2, Stones());
