@@ -372,11 +372,12 @@ public class Game : MonoBehaviour
         {
             ScoreSystem.setIsFinished(false);
         }
-        if (moves == MAX_MOVE_NUM)
+        // moves is counted up below, so the stone on the last free square is move MAX_MOVE_NUM - 1.
+        // It ends the game, and a five made with it still wins.
+        if (moves == MAX_MOVE_NUM - 1)
         {
             finished = true;
             ScoreSystem.setIsFinished(true);
-            return false;
         }
         for (int i = 0; i < 4; i++)
         {
