@@ -355,7 +355,7 @@ public class Game : MonoBehaviour
         return false;
     }
 
-    private bool doMove1(Tsquare p)
+    private bool doMove(Tsquare p)
     {
         if (finished)
         {
@@ -635,8 +635,8 @@ public class Game : MonoBehaviour
         // lastMove is stored in board coordinates.
         lastMove.x = x + 7;
         lastMove.y = y + 7;
-        doMove1(lastMove);
-        // The side flips even when doMove1 rejected the move.
+        doMove(lastMove);
+        // The side flips even when doMove rejected the move.
         sdPlayer = OPP_SIDE(sdPlayer);
     }
 
