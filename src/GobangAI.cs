@@ -44,8 +44,7 @@ public class GobangAI : MonoBehaviour
 	// Java层调用函数
 	void GobangOutputCommand(string output)
 	{
-		string resultString = output;
-		switch(resultString)
+		switch(output)
 		{
 		// Empty or null replies are dropped here, before any logging or matching.
 		case "":
@@ -55,34 +54,34 @@ public class GobangAI : MonoBehaviour
 			break;
 		}
 
-		Debug.Log (resultString);
-		if(resultString == "OK")
+		Debug.Log (output);
+		if(output == "OK")
 		{
-			Debug.Log(resultString);
+			Debug.Log(output);
 			isOk = true;
 		}
-		else if(resultString.Contains("UNKNOWN"))
+		else if(output.Contains("UNKNOWN"))
 		{
 			Debug.Log("未知命令");
 		}
-		else if(resultString.Contains("ERROR"))
+		else if(output.Contains("ERROR"))
 		{
 			Debug.Log("错误！");
 		}
-		else if(resultString.Contains("DEBUG"))
+		else if(output.Contains("DEBUG"))
 		{
 			Debug.Log("调试信息！");
 		}
-		else if(resultString.Contains(","))
+		else if(output.Contains(","))
 		{
-            string[] split = resultString.Split(',');
+            string[] split = output.Split(',');
             if (split.Length == 2)
             {
                 // int.Parse throws on non-numeric parts, so "7,a" raises instead of moving; "7,8"
                 // plays at x 7, y 8.
-                int blackX = int.Parse(split[0]);
-                int blackY = int.Parse(split[1]);
-                Game.instance.ComputerGo(blackX, blackY);
+                int x = int.Parse(split[0]);
+                int y = int.Parse(split[1]);
+                Game.instance.ComputerGo(x, y);
             }
 		}
 	}
