@@ -78,7 +78,7 @@ public class ButtonGroup : MonoBehaviour
     /// <param name="index"></param>
     private void SaveIndex(int index)
     {
-        PlayerPrefs.SetInt(groupName, (int)index);
+        PlayerPrefs.SetInt(groupName, index);
     }
 
     private int GetIndex()

@@ -10,8 +10,8 @@ using UnityEngine.UI;
 [AddComponentMenu("UI/Effects/Gradient")]
 public class Gradient : BaseMeshEffect
 {
-    public Color32 topColor = (Color32)Color.white;
-    public Color32 bottomColor = (Color32)Color.black;
+    public Color32 topColor = Color.white;
+    public Color32 bottomColor = Color.black;
 
     public override void ModifyMesh(VertexHelper helper)
     {
