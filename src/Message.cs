@@ -52,10 +52,10 @@ public class Message : MonoBehaviour
     {
         text = gameObject.transform.Find("Text").GetComponent<Text>();
         r = gameObject.GetComponent<RectTransform>();
-        Transform temp = gameObject.transform.Find("ButtonList").Find("PositiveButton");
-        if (temp != null)
+        Transform positiveButton = gameObject.transform.Find("ButtonList").Find("PositiveButton");
+        if (positiveButton != null)
         {
-            button = temp.gameObject;
+            button = positiveButton.gameObject;
             buttonName = button.transform.Find("Text").GetComponent<Text>();
         }
     }
