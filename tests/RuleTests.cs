@@ -2,7 +2,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// The branches of the rules that the jobs rest on and that their tests don't take.
+/// The branches of the rules that the features rest on and that their tests don't take.
 /// </summary>
 public class RuleTests : Fresh
 {

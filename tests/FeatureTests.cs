@@ -5,9 +5,9 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// One short test a job of JOBS.md, through the player's scenes and commands.
+/// One short test a feature, through the player's scenes and commands.
 /// </summary>
-public class JobTests : Fresh
+public class FeatureTests : Fresh
 {
     private static Enter Enter()
     {
@@ -16,7 +16,7 @@ public class JobTests : Fresh
     }
 
     [Fact]
-    public void Job01_StartShowsTheUpdatePromptAndTheMenuDoesNothing()
+    public void StartShowsTheUpdatePromptAndTheMenuDoesNothing()
     {
         Start("enter");
         Assert.Contains("Message: 请加入QQ群:100000000获取最新版本！\nPositiveButton: 确定", Player.Show());
@@ -27,7 +27,7 @@ public class JobTests : Fresh
     }
 
     [Fact]
-    public void Job02_SinglePlayerMakesTheHumanBlack()
+    public void SinglePlayerMakesTheHumanBlack()
     {
         Game.isBlackComputer = true;
         Enter().OnSingePlayerGameButton();
@@ -38,7 +38,7 @@ public class JobTests : Fresh
     }
 
     [Fact]
-    public void Job03_DoublePlayerMakesBothSidesHuman()
+    public void DoublePlayerMakesBothSidesHuman()
     {
         PlayerPrefs.SetInt("GoMode", 1);
         Enter().OnDoublePlayerGameButton();
@@ -50,7 +50,7 @@ public class JobTests : Fresh
     }
 
     [Fact]
-    public void Job04_SettingsAndBack()
+    public void SettingsAndBack()
     {
         Enter().OnSettingButton();
         Do("wait 0");
@@ -60,7 +60,7 @@ public class JobTests : Fresh
     }
 
     [Fact]
-    public void Job05_AboutStaysUntilPressed()
+    public void AboutStaysUntilPressed()
     {
         Enter().About();
         Assert.Contains("Message: 作者:李明\n版本号:1.0\n版权所有 严禁破解\nPositiveButton: 确定", Player.Show());
@@ -69,7 +69,7 @@ public class JobTests : Fresh
     }
 
     [Fact]
-    public void Job06_LinksOpen()
+    public void LinksOpen()
     {
         Enter enter = Enter();
         enter.OnForumButton();
@@ -84,7 +84,7 @@ public class JobTests : Fresh
     }
 
     [Fact]
-    public void Job07_RankAndBackAndLoadScene()
+    public void RankAndBackAndLoadScene()
     {
         Enter().Rank();
         Do("wait 0");
@@ -97,7 +97,7 @@ public class JobTests : Fresh
     }
 
     [Fact]
-    public void Job08_BackKeyExitsThroughTheActivity()
+    public void BackKeyExitsThroughTheActivity()
     {
         Start("rank");
         Do("back");
@@ -106,7 +106,7 @@ public class JobTests : Fresh
     }
 
     [Fact]
-    public void Job09_MusicSwitch()
+    public void MusicSwitch()
     {
         Start("setting");
         Do("click SoundTab", "click Bgm");
@@ -122,7 +122,7 @@ public class JobTests : Fresh
     }
 
     [Fact]
-    public void Job10_SoundSwitch()
+    public void SoundSwitch()
     {
         Game.isWhiteComputer = false;
         Start("setting", "GoMode", 1);
@@ -135,7 +135,7 @@ public class JobTests : Fresh
     }
 
     [Fact]
-    public void Job11_MoveModeIsSavedAndRestored()
+    public void MoveModeIsSavedAndRestored()
     {
         Start("setting");
         Do("click ModeTab", "click GoMode1");
@@ -149,7 +149,7 @@ public class JobTests : Fresh
     }
 
     [Fact]
-    public void Job12_TabsShowOnePageAndAreRestored()
+    public void TabsShowOnePageAndAreRestored()
     {
         Start("setting");
         Do("click ModeTab");
@@ -162,7 +162,7 @@ public class JobTests : Fresh
     }
 
     [Fact]
-    public void Job13_DirectPlacing()
+    public void DirectPlacing()
     {
         Game.isWhiteComputer = false;
         Start("game", "GoMode", 1);
@@ -173,7 +173,7 @@ public class JobTests : Fresh
     }
 
     [Fact]
-    public void Job14_EnlargePlacing()
+    public void EnlargePlacing()
     {
         Game.isWhiteComputer = false;
         Start("game", "GoMode", 0);
@@ -193,7 +193,7 @@ public class JobTests : Fresh
     }
 
     [Fact]
-    public void Job15_FiveInARowWinsAndDrawsTheLine()
+    public void FiveInARowWinsAndDrawsTheLine()
     {
         Game.isWhiteComputer = false;
         Start("game", "GoMode", 1);
@@ -204,7 +204,7 @@ public class JobTests : Fresh
     }
 
     [Fact]
-    public void Job16_WeakEngineAnswersAtOnceAndOpensAtTheCentre()
+    public void WeakEngineAnswersAtOnceAndOpensAtTheCentre()
     {
         Start("game", "GoMode", 1, "level", 2);
         Do("tap 3 3");
@@ -218,7 +218,7 @@ public class JobTests : Fresh
     }
 
     [Fact]
-    public void Job17_StrongEngineGetsTheProtocol()
+    public void StrongEngineGetsTheProtocol()
     {
         Start("game", "GoMode", 1, "level", 5, "LevelMatching", 0);
         Do("tap 7 7", "tap 3 3");
@@ -231,7 +231,7 @@ public class JobTests : Fresh
     }
 
     [Fact]
-    public void Job18_NewGamePanel()
+    public void NewGamePanel()
     {
         Start("game", "GoMode", 1, "level", 5);
         Do("click New");
@@ -252,7 +252,7 @@ public class JobTests : Fresh
     }
 
     [Fact]
-    public void Job19_UndoTakesBackTwoStones()
+    public void UndoTakesBackTwoStones()
     {
         Start("game", "GoMode", 1, "level", 5);
         Do("tap 7 7", "tap 3 3", "click Undo");
@@ -274,7 +274,7 @@ public class JobTests : Fresh
     }
 
     [Fact]
-    public void Job20_HintPlacesTheSideToMoveThenTheComputerAnswers()
+    public void HintPlacesTheSideToMoveThenTheComputerAnswers()
     {
         Start("game", "level", 2);
         Do("click Prompt");
@@ -284,7 +284,7 @@ public class JobTests : Fresh
     }
 
     [Fact]
-    public void Job21_LevelDropdownAndMatching()
+    public void LevelDropdownAndMatching()
     {
         Start("game");
         Do("choose Level 2");
@@ -298,7 +298,7 @@ public class JobTests : Fresh
     }
 
     [Fact]
-    public void Job22_ScoreAndTheAbandonedGamePenalty()
+    public void ScoreAndTheAbandonedGamePenalty()
     {
         Start("game", "GoMode", 1, "LevelMatching", 0);
         Do("tap 7 7", "tap 3 3", "click Again");
@@ -312,7 +312,7 @@ public class JobTests : Fresh
     }
 
     [Fact]
-    public void Job23_ShareWritesAPngAndHandsItOn()
+    public void ShareWritesAPngAndHandsItOn()
     {
         Start("game");
         Do("click Share");
@@ -323,7 +323,7 @@ public class JobTests : Fresh
     }
 
     [Fact]
-    public void Job24_AboutLocksTheBoardAndTimedBoxesHide()
+    public void AboutLocksTheBoardAndTimedBoxesHide()
     {
         Start("game", "GoMode", 1);
         Do("click About", "tap 7 7");
@@ -342,7 +342,7 @@ public class JobTests : Fresh
     }
 
     [Fact]
-    public void Job25_Leaving()
+    public void Leaving()
     {
         Start("game");
         Do("click Back");
@@ -357,7 +357,7 @@ public class JobTests : Fresh
     }
 
     [Fact]
-    public void Job26_GradientColoursFromBottomToTop()
+    public void GradientColoursFromBottomToTop()
     {
         Gradient gradient = new GameObject("Label").AddComponent<Gradient>();
         VertexHelper helper = new VertexHelper();
