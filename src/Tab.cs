@@ -23,10 +23,9 @@ public class Tab : MonoBehaviour
 
     void Start()
     {
-        Transform t = transform;
         // The n-th child button drives viewArray[n]. Extra children or extra views beyond the
         // shorter count are not wired.
-        for (int i = 0; i < Mathf.Min(viewArray.Length, t.childCount); i++)
+        for (int i = 0; i < Mathf.Min(viewArray.Length, transform.childCount); i++)
         {
             // Copy the loop variable so each listener captures its own index.
             int index = i;
